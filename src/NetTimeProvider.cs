@@ -69,9 +69,10 @@ namespace Silverlight2Clock
                     OnPropertyChanged("Minute");
                     Second = BitConverter.ToInt32(buffer, 12);
                     OnPropertyChanged("Second");
-                    // The count is reset so the next message is written from offset 0.
-                    bytesRead = 0;
                 }
+                // A full buffer resets the count, so the next message is written from offset 0.
+                if (bytesRead == buffer.Length)
+                    bytesRead = 0;
 
                 readMoreData(e);
             }

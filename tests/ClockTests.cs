@@ -54,9 +54,10 @@ namespace Silverlight2Clock
         }
 
         [Fact]
-        public void MessageWithoutTheMagicLeavesTheHandsAtZero()
+        public void MessageWithoutTheMagicIsPassedOver()
         {
             Assert.Equal((0.0, 0.0, 0.0), AnglesAfter(Message(1u, 3, 30, 15)));
+            Assert.Equal((105.0, 180.0, 90.0), AnglesAfter(Message(1u, 1, 2, 3), Message(212545452u, 3, 30, 15)));
         }
     }
 }
