@@ -45,8 +45,8 @@ namespace Silverlight2Clock
                 e.Completed -= onConnected;
                 e.Completed += onRead;
                 Message = "Connected";
+                readMoreData(e);
             }
-            readMoreData(e);
         }
 
         void onRead(object sender, SocketAsyncEventArgs e)
