@@ -51,8 +51,8 @@ namespace Silverlight2Clock
 
         void onRead(object sender, SocketAsyncEventArgs e)
         {
-            // A transfer of zero bytes means the peer closed the connection, and no further read
-            // is started.
+            // A transfer of zero bytes means the peer closed the connection: no further read is
+            // started, and the socket is closed.
             if (e.BytesTransferred > 0)
             {
                 // A message can arrive in pieces, so the bytes are counted until the buffer is
@@ -76,6 +76,12 @@ namespace Silverlight2Clock
 
                 readMoreData(e);
             }
+            else
+            {
+                Message = "Disconnected";
+                socket.Close();
+                e.Dispose();
+            }
         }
 
         void readMoreData(SocketAsyncEventArgs e)
@@ -87,8 +93,6 @@ namespace Silverlight2Clock
                 // In this case, we will not get e.Completed event
                 // Therefore,we call onRead directly...
                 onRead(socket, e);
-            else 
-                Message = "Disconnected";
         }
 
         // Use a private field to store the hours so that the property definition can be
