@@ -46,7 +46,7 @@ namespace Silverlight2Clock
                     mt.Angle = timeProvider.Minute * 6;
                 else if (e.PropertyName == "Second")
                     st.Angle = timeProvider.Second * 6;
-            }), sender as NetTimeProvider);
+            }), timeProvider);
 
         }
     }
